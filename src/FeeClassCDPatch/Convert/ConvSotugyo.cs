@@ -1,0 +1,34 @@
+using FeeKiriToDotNetConvert.Cls;
+using System;
+using System.Windows.Forms;
+using FeeKiriToDotNetConvert.Convert;
+using FeeKiriToDotNetConvert.Lib;
+using Microsoft.VisualBasic;
+
+namespace FeeClassCDPatch.Convert
+{
+    public class ConvSotugyo : FeeKiriToDotNetConvert.Convert.AbstractPatch
+    {
+
+        public ConvSotugyo(ClsParameter param) : base(param)
+        {
+
+        }
+
+        protected override void CreateColumn()
+        {
+            // The column list is empty, because this patch only sets a single fixed value.
+            this.columns = new string[] { };
+        }
+
+        protected override string CreateSQL(string val)
+        {
+            // There is no WHERE clause, so every row in the table gets the same Katei value; the
+            // value is passed through ClsDbSql.SqlEescape before it is put into the SQL.
+            string ret = "   UPDATE " + this._param.TableName + " SET Katei = " + ClsDbSql.SqlEescape(val);
+            return ret;
+        }
+
+
+    }
+}
