@@ -57,8 +57,8 @@ namespace FeeKiriToDotNetConvert.Cls
 
             try
             {
-                // false overwrites, so only the last message of a day remains in that day's file.
-                sw = new StreamWriter(_logFile, false, System.Text.Encoding.GetEncoding("Shift-JIS"));
+                // true appends, so every message of a day stays in that day's file.
+                sw = new StreamWriter(_logFile, true, System.Text.Encoding.GetEncoding("Shift-JIS"));
                 sw.WriteLine(writeMsg);
             }
             catch (Exception ex2)
