@@ -81,6 +81,37 @@ namespace FeeKiriToDotNetConvert.Tests
         }
 
         [Fact]
+        public void MissingKihonTableFailsTheRowWithOneMessageAndNoUpdate()
+        {
+            MakeDbs("普通科");
+            _db.Run("kihon.db", "DROP TABLE kihon");
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", _db.Dir);
+            using (FormMain form = OpenForm())
+            using (Timer closer = new Timer { Interval = 100 })
+            {
+                // Closes each error box as it appears, so the run goes on without waiting for a user.
+                int boxes = 0;
+                closer.Tick += (s, e) =>
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Text == "エラー").ToList())
+                    {
+                        boxes++;
+                        box.Close();
+                    }
+                };
+                closer.Start();
+                Run(form);
+
+                Assert.Equal(1, boxes);
+                Assert.Equal("失敗", Grid(form).Rows[0].Cells["結果"].Value);
+                Assert.Equal("old||", _db.Scalar("kamoku.db", "SELECT group_concat(ifnull(Katei, ''), '|') FROM Sotugyo"));
+                string log = File.ReadAllText(_db.FilePath("授業料コンバートエラーLog" + DateTime.Now.ToString("dd") + ".log"),
+                    System.Text.Encoding.GetEncoding("Shift-JIS"));
+                Assert.Contains("no such table: kihon", log);
+            }
+        }
+
+        [Fact]
         public void EnterTakesTheUncheckedRowOutOfTheRun()
         {
             MakeDbs("普通科");

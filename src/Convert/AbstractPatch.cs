@@ -46,16 +46,16 @@ namespace FeeKiriToDotNetConvert.Convert
 
         public ClsKekka KiriToDotNetConvert()
         {
-            // Must run before CreateSQL so _katei is filled. A failure here only sets StrKekka and
-            // shows a message; the count and update still run.
+            // Must run before CreateSQL so _katei is filled. A failure here sets StrKekka, shows a
+            // message and leaves _katei null; the count still runs, but the update is skipped.
             KihonDBSelect();
             this._kiriInputCount = DBSelect();
 
             _objKekka.TaisyoCnt = _kiriInputCount;
 
-            // No rows, or a failed count (DBSelect returns 0), skips the progress bar and the
-            // update, leaving Total as "0/0".
-            if (this._kiriInputCount == 0)
+            // No rows, a failed count (DBSelect returns 0) or a failed kihon read skips the
+            // progress bar and the update, leaving Total as "0/" + the count.
+            if (this._kiriInputCount == 0 || this._katei == null)
             {
                 _objKekka.Total = _objKekka.KekkaCnt + @"/" + _objKekka.TaisyoCnt;
                 return _objKekka;
