@@ -398,8 +398,8 @@ namespace FeeKiriToDotNetConvert
                 return "null";
             }else{
 
-                // The value is wrapped in quotes with no escaping of quote characters inside it.
-                return "'" + val + "'";
+                // The value is wrapped in quotes, and each quote inside it is doubled.
+                return "'" + val.Replace("'", "''") + "'";
             }
         }
 

@@ -63,7 +63,7 @@ namespace FeeKiriToDotNetConvert.Tests
             Assert.Equal("null", ClsCommon.NullOrInt(""));
             Assert.Equal("5", ClsCommon.NullOrInt("5"));
             Assert.Equal("null", ClsCommon.NullOrString(""));
-            Assert.Equal("'a'", ClsCommon.NullOrString("a"));
+            Assert.Equal("'a''b'", ClsCommon.NullOrString("a'b"));
 
             DataTable dt = new DataTable();
             dt.Columns.Add("n", typeof(int));
