@@ -24,9 +24,9 @@ namespace FeeKiriToDotNetConvert
             int intY = ClsCommon.StrToInt(strY);
             if (ClsCommon.GetKeta(intY) < 4)
             {
-                // A year with fewer than 4 digits is read as an era year with offset 1988, for
-                // example 24 becomes 2012. Years of 4 digits or more are passed through unchanged.
-                intY = intY + 1988;
+                // A year with fewer than 4 digits is read as a year of today's era, for example 8
+                // becomes 2026 in 令和. Years of 4 digits or more are passed through unchanged.
+                intY = intY + DateTime.Today.Year - ClsCommon.GetTodayWarekiYear();
             }
             return intY.ToString("0000");
 
@@ -36,8 +36,8 @@ namespace FeeKiriToDotNetConvert
             int y = intY;
             if (ClsCommon.GetKeta(y) < 4)
             {
-                // This uses the same rule as the string version, for example 25 becomes 2013.
-                y = intY + 1988;
+                // This uses the same rule as the string version, for example 1 becomes 2019 in 令和.
+                y = intY + DateTime.Today.Year - ClsCommon.GetTodayWarekiYear();
             }
             return y;
 

@@ -14,9 +14,10 @@ namespace FeeKiriToDotNetConvert.Tests
             Assert.Equal("平成24年10月31日", ClsCommon.SeirekiToWareki("2012/10/31"));
             Assert.Equal("令和01年05月01日", ClsCommon.SeirekiToWareki("2019/05/01"));
             Assert.Equal("24/10/31", ClsCommon.SeirekiToWarekiSlash("2012/10/31"));
-            Assert.Equal("2012", ClsCommon.WarekiYearToSeirekiYear("24"));
+            // An era year is read as a year of today's era (令和).
+            Assert.Equal(DateTime.Today.ToString("yyyy"), ClsCommon.WarekiYearToSeirekiYear(ClsCommon.GetTodayWarekiYear().ToString()));
             Assert.Equal("2013", ClsCommon.WarekiYearToSeirekiYear("2013"));
-            Assert.Equal(2013, ClsCommon.IntWarekiYearToSeirekiYear(25));
+            Assert.Equal(2019, ClsCommon.IntWarekiYearToSeirekiYear(1));
 
             // 年度 starts in April.
             Assert.Equal(2012, ClsCommon.GetSeirekiNendo("2013/3/20"));
