@@ -40,8 +40,7 @@ namespace FeeKiriToDotNetConvert.Cls
             catch (Exception ex2)
             {
                 MessageBox.Show("過去のログを削除中にエラーが発生しました。\n" + ex2.Message, "ログ書き込みエラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                // If the deletion fails nothing is written and an empty path is returned.
-                return "";
+                // A failed deletion does not stop today's message from being written below.
             }
 
 
