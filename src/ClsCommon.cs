@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Globalization;
 using System.Data;
 using Microsoft.VisualBasic;
+using FeeKiriToDotNetConvert.Lib;
 
 namespace FeeKiriToDotNetConvert
 {
@@ -399,7 +400,7 @@ namespace FeeKiriToDotNetConvert
             }else{
 
                 // The value is wrapped in quotes, and each quote inside it is doubled.
-                return "'" + val.Replace("'", "''") + "'";
+                return ClsDbSql.SqlEescape(val);
             }
         }
 
