@@ -400,7 +400,7 @@ namespace FeeKiriToDotNetConvert
             }else{
 
                 // The value is wrapped in quotes, and each quote inside it is doubled.
-                return ClsDbSql.SqlEescape(val);
+                return ClsDbSql.SqlEscape(val);
             }
         }
 

@@ -18,7 +18,7 @@ namespace FeeKiriToDotNetConvert.Tests
             db.Open();
             db.CreateCommand();
             db.Begin();
-            Assert.Equal(1, db.UPDATE_Tran("UPDATE Sotugyo SET Katei = " + ClsDbSql.SqlEescape("new")));
+            Assert.Equal(1, db.UPDATE_Tran("UPDATE Sotugyo SET Katei = " + ClsDbSql.SqlEscape("new")));
             db.Close();
             Assert.Equal("old", testDb.Scalar("kamoku.db", "SELECT Katei FROM Sotugyo"));
 

@@ -240,12 +240,12 @@ namespace FeeKiriToDotNetConvert.Convert
 
         /// <summary>
         /// There is no WHERE clause, so every row gets the same Katei. Only the value goes through
-        /// SqlEescape.
+        /// SqlEscape.
         /// </summary>
         protected virtual string CreateSQL(string val)
         {
             return @"   UPDATE " + this._param.TableName +
-                   @" SET Katei = " + ClsDbSql.SqlEescape(val);
+                   @" SET Katei = " + ClsDbSql.SqlEscape(val);
         }
 
         /// <summary>

@@ -91,7 +91,7 @@ namespace FeeKiriToDotNetConvert.Lib
         /// <summary>
         /// 値をSQLの文字列リテラルにする。'は''にする
         /// </summary>
-        public static string SqlEescape(string val)
+        public static string SqlEscape(string val)
         {
             return "'" + val.Replace("'", "''") + "'";
         }

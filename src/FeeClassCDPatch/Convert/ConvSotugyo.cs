@@ -24,8 +24,8 @@ namespace FeeClassCDPatch.Convert
         protected override string CreateSQL(string val)
         {
             // There is no WHERE clause, so every row in the table gets the same Katei value; the
-            // value is passed through ClsDbSql.SqlEescape before it is put into the SQL.
-            string ret = "   UPDATE " + this._param.TableName + " SET Katei = " + ClsDbSql.SqlEescape(val);
+            // value is passed through ClsDbSql.SqlEscape before it is put into the SQL.
+            string ret = "   UPDATE " + this._param.TableName + " SET Katei = " + ClsDbSql.SqlEscape(val);
             return ret;
         }
 
