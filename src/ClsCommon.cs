@@ -166,7 +166,7 @@ namespace FeeKiriToDotNetConvert
 
         //***********************************************
         //元号リストを作成 リストの0番目は西暦 
-        public static void CreateGagoList()
+        public static void CreateGengoList()
         {
             ClsCommon.GengoList = new List<string>();
             ClsCommon.GengoList.Add("西暦");

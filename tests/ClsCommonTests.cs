@@ -31,7 +31,7 @@ namespace FeeKiriToDotNetConvert.Tests
             Assert.Equal(nendo - 1, ClsCommon.GetTodaySeirekiNendo(false));
 
             // Today's era is 令和 (R), the one before it 平成 (H).
-            ClsCommon.CreateGagoList();
+            ClsCommon.CreateGengoList();
             Assert.Equal(new[] { "西暦", "令和", "平成" }, ClsCommon.GengoList);
             Assert.Equal("令和", ClsCommon.GetTodayGengo());
             Assert.Equal(5, ClsCommon.GetTodayEra());
