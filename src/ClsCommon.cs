@@ -440,9 +440,9 @@ namespace FeeKiriToDotNetConvert
     }
 
 
-    public class ClsGlobalVer
+    public class ClsGlobalVar
     {
-        public ClsGlobalVer()
+        public ClsGlobalVar()
         {
 
         }
