@@ -133,9 +133,9 @@ namespace FeeKiriToDotNetConvert
         public static int GetWarekiNendo(string target)
         {
             DateTime tgtDate = DateTime.Parse(target);
-            JapaneseCalendar calender = new JapaneseCalendar();
-            int year = calender.GetYear(tgtDate);    //24年のところ
-            int month = calender.GetMonth(tgtDate);
+            JapaneseCalendar calendar = new JapaneseCalendar();
+            int year = calendar.GetYear(tgtDate);    //24年のところ
+            int month = calendar.GetMonth(tgtDate);
 
             if (month >= 4 && month <= 12)
             {
@@ -368,10 +368,10 @@ namespace FeeKiriToDotNetConvert
 
         public static int StrToInt(string val)
         {
-            int remp;
+            int result;
             // Unparseable input gives 0 with no error.
-            int.TryParse( val, out remp );
-            return remp;
+            int.TryParse( val, out result );
+            return result;
         }
 
         public static bool DBNullChk(DataRow dr,string columnName)
