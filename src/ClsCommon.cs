@@ -16,8 +16,7 @@ namespace FeeKiriToDotNetConvert
         //元号付き年月日を西暦日付に変換
         public static DateTime WarekiToSeireki(string target)
         {
-            DateTime d = DateTime.ParseExact(target, "ggyy年M月d日", ClsCommon.GetCultureInfo());
-            return d;
+            return DateTime.ParseExact(target, "ggyy年M月d日", ClsCommon.GetCultureInfo());
         }
 
         public static string WarekiYearToSeirekiYear(string strY)
@@ -336,8 +335,7 @@ namespace FeeKiriToDotNetConvert
                result = dr.Field<Type>( columnName );
             }else
             {
-                Type zero = default( Type );
-                result = zero;
+                result = default( Type );
             }
 
             if(result == null)
@@ -376,8 +374,7 @@ namespace FeeKiriToDotNetConvert
 
         public static bool DBNullChk(DataRow dr,string columnName)
         {
-            bool check = dr.IsNull(columnName);
-            return check;
+            return dr.IsNull(columnName);
         }
         public static string NullOrInt(string val)
         {

@@ -25,8 +25,7 @@ namespace FeeClassCDPatch.Convert
         {
             // There is no WHERE clause, so every row in the table gets the same Katei value; the
             // value is passed through ClsDbSql.SqlEscape before it is put into the SQL.
-            string ret = "   UPDATE " + this._param.TableName + " SET Katei = " + ClsDbSql.SqlEscape(val);
-            return ret;
+            return "   UPDATE " + this._param.TableName + " SET Katei = " + ClsDbSql.SqlEscape(val);
         }
 
 
