@@ -17,7 +17,7 @@ namespace FeeKiriToDotNetConvert.Convert
     public abstract class AbstractPatch
     {
         protected string throughMsg = "";
-        protected FeeKiriToDotNetConvert.Cls.ClsKekka _objKekka = new FeeKiriToDotNetConvert.Cls.ClsKekka();
+        protected ClsKekka _objKekka = new ClsKekka();
 
         protected long _maxId = 0;
 
@@ -263,7 +263,7 @@ namespace FeeKiriToDotNetConvert.Convert
         {
             using (SQLiteConnection con = new SQLiteConnection())
             {
-                ClsDbSql db = (new ClsDbSql(" Select * from kihon")); //db null:異常終了時 確認用
+                ClsDbSql db = new ClsDbSql(" Select * from kihon"); //db null:異常終了時 確認用
                 try
                 {
                     // DB接続設定

@@ -7,7 +7,7 @@ using Microsoft.VisualBasic;
 
 namespace FeeClassCDPatch.Convert
 {
-    public class ConvSotugyo : FeeKiriToDotNetConvert.Convert.AbstractPatch
+    public class ConvSotugyo : AbstractPatch
     {
 
         public ConvSotugyo(ClsParameter param) : base(param)
